@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DeleteOnDisable : MonoBehaviour {
+
+	void OnDisable () {
+		Destroy(gameObject);
+	}
+}

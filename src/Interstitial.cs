@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Interstitial : MonoBehaviour {
+
+	void OnEnable(){
+		AdmobAd.Instance().LoadInterstitialAd(true);
+	}
+}
