@@ -159,7 +159,7 @@ public class Missions : MonoBehaviour {
     }
 
     public bool IsCriticalTime() {
-        return taskTime < 10;
+        return taskTime != -1 && taskTime < 10;
     }
 
     public void SetTimer(float timeToTask) {

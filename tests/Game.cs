@@ -38,6 +38,8 @@ public sealed class Game : IDisposable
         Engine.Frame(1f / 60);
     }
 
+    public string Output { get { return output.ToString(); } }
+
     public string Run(params string[] lines)
     {
         int start = output.GetStringBuilder().Length;
