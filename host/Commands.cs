@@ -67,6 +67,7 @@ static class Commands
         {
             GUI.tap = new Vector2(Number(w[1]), Number(w[2]));
             Engine.Frame(frame);
+            Engine.Frame(frame);
             return;
         }
         if (w[0] == "wait")

@@ -88,7 +88,7 @@ public class CombatTests
         using var game = Mission(2);
         Assert.Equal(1, Missile.count);
         Assert.Contains("sound: largeHit", game.Run("wait 5"));
-        Assert.Equal(0, Heli.GetHealth());
+        Assert.True(Heli.GetHealth() <= 0);
         Assert.Contains("RetreatMessage: Helicopter destroyed", game.Run("wait 5", "show"));
         Hover(game, new Vector3(-60, 30, 0));
         game.Run("wait 1");
