@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public static class Engine
+    internal static class Engine
     {
         internal static int frameCount;
         static double fixedTime;

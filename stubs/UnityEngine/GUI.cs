@@ -62,8 +62,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
+        internal int width { get; set; }
+        internal int height { get; set; }
     }
 
     public class Texture2D : Texture

@@ -9,10 +9,10 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        public float duration = 5;
-        public bool loop = true;
-        public bool playOnAwake = true;
-        public float startLifetime = 1;
+        internal float duration = 5;
+        internal bool loop = true;
+        internal bool playOnAwake = true;
+        internal float startLifetime = 1;
         public Color startColor = Color.white;
         public float startSpeed = 5;
         bool playing;
@@ -33,7 +33,7 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip(string name) { this.name = name; }
+        internal AudioClip(string name) { this.name = name; }
     }
 
     public class AudioSource : Behaviour
@@ -49,7 +49,7 @@ namespace UnityEngine
     {
         internal Dictionary<string, Color> colors = new Dictionary<string, Color>();
         internal Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        public Material() { }
+        internal Material() { }
         internal Material(Material source)
         {
             name = source.name;
@@ -80,7 +80,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
+        internal float fieldOfView = 60;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor;
 

@@ -99,7 +99,7 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; private set; }
 
-        public GameObject(string name, params Type[] types)
+        internal GameObject(string name, params Type[] types)
         {
             this.name = name;
             transform = types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
@@ -109,7 +109,6 @@ namespace UnityEngine
             foreach (Type t in types) if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return selfActive; } }
         public bool activeInHierarchy { get { return selfActive && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
@@ -180,9 +179,9 @@ namespace UnityEngine
             return clone;
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        internal T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
@@ -201,7 +200,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+        internal T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T[] GetComponentsInChildren<T>()
         {

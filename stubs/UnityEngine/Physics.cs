@@ -12,8 +12,8 @@ namespace UnityEngine
         public float drag;
         public float angularDrag = 0.05f;
         public Vector3 centerOfMass;
-        public float mass = 1;
-        public bool useGravity = true;
+        internal float mass = 1;
+        internal bool useGravity = true;
         internal Vector3 force;
 
         public void AddForce(Vector3 f) { force += f; }
@@ -22,7 +22,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool isTrigger;
+        internal bool isTrigger;
 
         internal Rigidbody Body()
         {
@@ -40,8 +40,8 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
+        internal Vector3 center;
+        internal Vector3 size = Vector3.one;
 
         // The world box that holds the rotated, scaled box.
         internal override void Bounds(out Vector3 min, out Vector3 max)
@@ -79,7 +79,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         const float touch = 0.01f;
         static HashSet<string> touching = new HashSet<string>();
 

@@ -20,9 +20,9 @@ namespace UnityEngine.UI
     public class Button : Behaviour
     {
         public bool interactable = true;
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        internal ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        public class ButtonClickedEvent
+        internal class ButtonClickedEvent
         {
             List<Action> listeners = new List<Action>();
             public void AddListener(Action call) { listeners.Add(call); }
