@@ -240,9 +240,10 @@ static class Scene
         GameObject power = UI("RotorPower", hud, 350, 0, 40, 300, typeof(Slider), typeof(HUDControl));
         power.GetComponent<HUDControl>().type = "RotorPower";
         dashboard.slider = power.GetComponent<Slider>();
-        foreach (string control in new[] { "Engine", "TurnLeft", "TurnRight", "Fire" })
-            Button(control, hud, control == "Engine" ? 250 : control == "Fire" ? 250 : control == "TurnLeft" ? -350 : -250, control == "Fire" ? -250 : control == "Engine" ? 150 : -250, typeof(HUDControl))
-                .GetComponent<HUDControl>().type = control == "Engine" ? "EnginePower" : control;
+        Button("Engine", hud, 250, 150, typeof(HUDControl)).GetComponent<HUDControl>().type = "EnginePower";
+        Button("TurnLeft", hud, -350, -250, typeof(HUDControl)).GetComponent<HUDControl>().type = "TurnLeft";
+        Button("TurnRight", hud, -250, -250, typeof(HUDControl)).GetComponent<HUDControl>().type = "TurnRight";
+        Button("Fire", hud, 250, -250, typeof(HUDControl)).GetComponent<HUDControl>().type = "Fire";
         GameObject wheel = UI("Wheel", hud, -250, -120, 200, 200, typeof(Image), typeof(VirtualStick));
         wheel.GetComponent<VirtualStick>().ID = "Wheel";
         wheel.GetComponent<VirtualStick>().thumb = UI("Thumb", wheel, 0, 0, 60, 60, typeof(Image)).transform;
