@@ -108,8 +108,11 @@ static class Commands
                 break;
             case "release":
                 Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
-                if (dragged == go) Send<IEndDragHandler>(go, h => h.OnEndDrag(data));
-                if (dragged == go) dragged = null;
+                if (dragged == go)
+                {
+                    dragged = null;
+                    Send<IEndDragHandler>(go, h => h.OnEndDrag(data));
+                }
                 break;
             case "drag":
                 data.position = go.transform.position + new Vector3(Number(w[2]), Number(w[3]), 0);

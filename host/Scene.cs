@@ -82,6 +82,19 @@ static class Scene
             UI("Star" + i, panel, -60 + 60 * i, 100, 50, 50, typeof(StarToggle), typeof(Image)).GetComponent<StarToggle>().taskID = i;
     }
 
+    // A mission that starts in the air, engine on, and has one target on the ground.
+    static Victim TargetMission(GameObject list, int number, float startHeight, float targetX, string brief)
+    {
+        GameObject mission = Make("Mission" + number, list, Vector3.zero, typeof(Mission));
+        var start = Make("Start" + number, mission, new Vector3(0, startHeight, 0), typeof(PlayerState)).GetComponent<PlayerState>();
+        start.engine = true;
+        start.powerBar = 0.12f;
+        GameObject target = Make("Target" + number, mission, new Vector3(targetX, 13.5f, 0), typeof(Victim));
+        Box(target, Vector3.zero, Vector3.one * 3);
+        target.GetComponent<Victim>().brefText = brief;
+        return target.GetComponent<Victim>();
+    }
+
     public static void Build()
     {
         // Prefabs: templates that are never activated.
@@ -114,21 +127,8 @@ static class Scene
         zone.zone_size = 8;
         zone.timeToTask = 120;
         zone.lockColor = new Color(1, 0.5f, 0, 1);
-        GameObject mission2 = Make("Mission2", list, Vector3.zero, typeof(Mission));
-        var start2 = Make("Start2", mission2, new Vector3(0, 40, 0), typeof(PlayerState)).GetComponent<PlayerState>();
-        start2.engine = true;
-        start2.powerBar = 0.12f;
-        GameObject target2 = Make("Target2", mission2, new Vector3(80, 13.5f, 0), typeof(Victim));
-        Box(target2, Vector3.zero, Vector3.one * 3);
-        target2.GetComponent<Victim>().agressive = true;
-        target2.GetComponent<Victim>().brefText = "Destroy the air defence";
-        GameObject mission3 = Make("Mission3", list, Vector3.zero, typeof(Mission));
-        var start3 = Make("Start3", mission3, new Vector3(0, 30, 0), typeof(PlayerState)).GetComponent<PlayerState>();
-        start3.engine = true;
-        start3.powerBar = 0.12f;
-        GameObject target3 = Make("Target3", mission3, new Vector3(60, 13.5f, 0), typeof(Victim));
-        Box(target3, Vector3.zero, Vector3.one * 3);
-        target3.GetComponent<Victim>().brefText = "Destroy the truck";
+        TargetMission(list, 2, 40, 80, "Destroy the air defence").agressive = true;
+        TargetMission(list, 3, 30, 60, "Destroy the truck");
         GameObject session = Make("Session", missionsRoot, Vector3.zero, typeof(BigBrother));
         session.SetActive(false);
         var guard = session.GetComponent<BigBrother>();

@@ -7,36 +7,20 @@ public class CombatTests
 {
     static Helicopter Heli { get { return Helicopter.main; } }
 
-    static void Hover(Game game, Vector3 position, float heading = 0)
-    {
-        game.Run("slide RotorPower 0.12");
-        Heli.SetPower(0.12f, true);
-        Heli.transform.position = position;
-        Heli.transform.rotation = Quaternion.Euler(0, heading, 0);
-        Heli.rigidbody.velocity = Vector3.zero;
-    }
-
-    static Game Mission(int level)
-    {
-        var game = new Game();
-        game.Run("tap LevelButton" + level, "tap Start");
-        return game;
-    }
-
     [Fact]
     public void MissileLockBriefsThenShowsDotFarAndLockNear()
     {
-        using var game = Mission(3);
+        using var game = Game.Mission(3);
         Assert.Contains("MissileTargetLock: Destroy the truck", game.Run("wait 6", "show"));
-        Hover(game, new Vector3(-60, 30, 0));
+        game.Hover(new Vector3(-60, 30, 0));
         string screen = game.Run("wait 2", "show");
         Assert.Contains("[MissileTargetLock/Dot] " + MissileTargetLock.current.red, screen);
         Assert.DoesNotContain("MissileTargetLock/Lock", screen);
-        Hover(game, new Vector3(0, 30, 0));
+        game.Hover(new Vector3(0, 30, 0));
         screen = game.Run("wait 0.3", "show");
         Assert.Contains("[MissileTargetLock/Lock] RGBA(0.000, 1.000", screen);
         Assert.Contains("[HUD/MissileButton]", screen);
-        Hover(game, new Vector3(0, 30, 0), 90);
+        game.Hover(new Vector3(0, 30, 0), 90);
         screen = game.Run("wait 0.3", "show");
         Assert.Contains("[MissileTargetLock/Lock] " + MissileTargetLock.current.red, screen);
         Assert.DoesNotContain("[HUD/MissileButton]", screen);
@@ -45,7 +29,7 @@ public class CombatTests
     [Fact]
     public void MissileButtonLaunchesAMissileThatHitsAndCompletes()
     {
-        using var game = Mission(3);
+        using var game = Game.Mission(3);
         Assert.Contains("MISSILE 11", game.Run("wait 7.5", "tap MissileButton", "wait 0.4", "show"));
         Assert.Equal(1, Missile.count);
         Assert.Contains("page: PostSession", game.Run("wait 5", "show"));
@@ -55,12 +39,12 @@ public class CombatTests
     [Fact]
     public void FireRefusesOffTargetOutOfRangeAndWithNoMissilesLeft()
     {
-        using var game = Mission(3);
+        using var game = Game.Mission(3);
         game.Run("wait 7.5");
-        Hover(game, new Vector3(0, 30, 0), 90);
+        game.Hover(new Vector3(0, 30, 0), 90);
         game.Run("wait 0.3");
         MissileTargetLock.current.Fire();
-        Hover(game, new Vector3(-60, 30, 0));
+        game.Hover(new Vector3(-60, 30, 0));
         game.Run("wait 0.3");
         MissileTargetLock.current.Fire();
         Assert.Equal(12, Heli.GetMissiles());
@@ -72,7 +56,7 @@ public class CombatTests
     [Fact]
     public void GunFiresEveryTenthOfASecondAndThreeHitsEndTheTarget()
     {
-        using var game = Mission(3);
+        using var game = Game.Mission(3);
         Heli.transform.position = new Vector3(40, 12.15f, 0);
         ParticleSystem flash = Game.Find("Flash").GetComponent<ParticleSystem>();
         string log = game.Run("wait 1", "press Fire", "wait 0.15", "release Fire", "wait 0.5", "show");
@@ -85,12 +69,12 @@ public class CombatTests
     [Fact]
     public void AggressiveTargetFiresAtOnceInRangeAndItsHitDestroys()
     {
-        using var game = Mission(2);
+        using var game = Game.Mission(2);
         Assert.Equal(1, Missile.count);
         Assert.Contains("sound: largeHit", game.Run("wait 5"));
         Assert.True(Heli.GetHealth() <= 0);
         Assert.Contains("RetreatMessage: Helicopter destroyed", game.Run("wait 5", "show"));
-        Hover(game, new Vector3(-60, 30, 0));
+        game.Hover(new Vector3(-60, 30, 0));
         game.Run("wait 1");
         Assert.Equal(0, Missile.count);
     }
@@ -98,7 +82,7 @@ public class CombatTests
     [Fact]
     public void ExpiredMissileExplodesWhereItIs()
     {
-        using var game = Mission(2);
+        using var game = Game.Mission(2);
         Missile missile = UnityEngine.Object.FindObjectsOfType<Missile>().Single();
         missile.lifeTime = 0.5f;
         game.Run("wait 0.6");
@@ -111,7 +95,7 @@ public class CombatTests
     [Fact]
     public void RetreatTellsTheCauseAndOkFailsWithoutNewStars()
     {
-        using var game = Mission(3);
+        using var game = Game.Mission(3);
         Heli.SendMessage("MissileDamage");
         Assert.Contains("page: HUD", game.Run("wait 3.9", "show"));
         Assert.Contains("RetreatMessage: Helicopter destroyed", game.Run("wait 0.3", "show"));
@@ -124,7 +108,7 @@ public class CombatTests
     [Fact]
     public void NoMissilesLeftOrFlyingDuringATargetTaskRetreatsOutOfAmmo()
     {
-        using var game = Mission(3);
+        using var game = Game.Mission(3);
         for (int i = 0; i < 12; i++) Heli.EmitMissil(null);
         game.Run("wait 6");
         foreach (Missile m in UnityEngine.Object.FindObjectsOfType<Missile>()) UnityEngine.Object.Destroy(m.gameObject);
@@ -134,8 +118,8 @@ public class CombatTests
     [Fact]
     public void RotorIntoTheTowerCrushesItAndTheFailureFollows()
     {
-        using var game = Mission(3);
-        Hover(game, new Vector3(0, 30, -21.5f));
+        using var game = Game.Mission(3);
+        game.Hover(new Vector3(0, 30, -21.5f));
         Heli.rigidbody.velocity = new Vector3(0, 0, -2);
         string log = game.Run("wait 0.5");
         Assert.Contains("sound: crush", log);
@@ -151,8 +135,8 @@ public class CombatTests
     [Fact]
     public void FlyingIntoTheWiresDestroysTheHelicopter()
     {
-        using var game = Mission(3);
-        Hover(game, new Vector3(-38, 25, 0));
+        using var game = Game.Mission(3);
+        game.Hover(new Vector3(-38, 25, 0));
         Heli.rigidbody.velocity = new Vector3(-4, 0, 0);
         game.Run("wait 0.5");
         Assert.Equal(0, Heli.GetHealth());
@@ -161,19 +145,19 @@ public class CombatTests
     [Fact]
     public void OutOfAreaWarnsThenLaunchesAtEveryCheckAndResetsOnReturn()
     {
-        using var game = Mission(3);
+        using var game = Game.Mission(3);
         GameObject warning = Game.Find("Warning");
-        Hover(game, new Vector3(-250, 30, 0));
+        game.Hover(new Vector3(-250, 30, 0));
         game.Run("wait 2");
         Assert.True(warning.activeSelf);
         game.Run("wait 8.5");
         Assert.Equal(1, Missile.count);
         game.Run("wait 2");
         Assert.Equal(2, Missile.count);
-        Hover(game, new Vector3(0, 30, 0));
+        game.Hover(new Vector3(0, 30, 0));
         game.Run("wait 2");
         Assert.False(warning.activeSelf);
-        Hover(game, new Vector3(-250, 30, 0));
+        game.Hover(new Vector3(-250, 30, 0));
         game.Run("wait 8");
         Assert.Equal(2, Missile.count);
     }

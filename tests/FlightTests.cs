@@ -7,23 +7,12 @@ public class FlightTests
 {
     static Helicopter Heli { get { return Helicopter.main; } }
 
-    // Puts the helicopter at a spot, still, with its rotor at the power that hovers.
-    static void Hover(Game game, Vector3 position)
-    {
-        game.Run("slide RotorPower 0.12");
-        Heli.engine = true;
-        Heli.SetPower(0.12f, true);
-        Heli.transform.position = position;
-        Heli.rigidbody.velocity = Vector3.zero;
-    }
-
     static TargetLock Lock() { return UnityEngine.Object.FindObjectsOfType<TargetLock>().Single(); }
 
     [Fact]
     public void EngineAndPowerClimbAndLowPowerSinks()
     {
-        using var game = new Game();
-        game.Run("tap LevelButton1", "tap Start");
+        using var game = Game.Mission(1);
         Assert.Equal(new Vector3(0, 12.15f, 0).ToString(), Heli.transform.position.ToString());
         Assert.False(Heli.engine);
         game.Run("tap Engine", "slide RotorPower 1", "wait 6");
@@ -91,22 +80,21 @@ public class FlightTests
     [Fact]
     public void CheckpointBriefsThenCountsDownInsideAndEnds()
     {
-        using var game = new Game();
-        game.Run("tap LevelButton1", "tap Start");
+        using var game = Game.Mission(1);
         TargetLock first = Lock();
         Assert.Equal("Fly through the checkpoint", first.label.text);
-        Hover(game, new Vector3(0, 25, 0));
+        game.Hover(new Vector3(0, 25, 0));
         game.Run("wait 5.5");
         Assert.InRange(((RectTransform)first.transform).localPosition.x, -5, 5);
         Heli.transform.rotation = Quaternion.Euler(0, 180, 0);
         game.Run("wait 0.1");
         Vector3 pinned = first.transform.localPosition;
         Assert.True(Math.Abs(pinned.x) > 399 || Math.Abs(pinned.y) > 299, "pinned to the edge: " + pinned);
-        Hover(game, new Vector3(30, 25, 0));
+        game.Hover(new Vector3(30, 25, 0));
         Assert.Contains("Wait 4 sec.", game.Run("wait 1.5", "show"));
-        Hover(game, new Vector3(0, 25, 0));
+        game.Hover(new Vector3(0, 25, 0));
         game.Run("wait 1");
-        Hover(game, new Vector3(30, 25, 0));
+        game.Hover(new Vector3(30, 25, 0));
         Assert.Contains("Wait 5 sec.", game.Run("wait 0.3", "show"));
         Assert.Contains("Checkpoint copleted", game.Run("wait 5.5"));
         Assert.Contains("TargetLock: Land in the zone", game.Run("show"));
@@ -118,10 +106,9 @@ public class FlightTests
     [Fact]
     public void LandingCountsOnlyOnTheGroundInsideTheZone()
     {
-        using var game = new Game();
-        game.Run("tap LevelButton1", "tap Start");
+        using var game = Game.Mission(1);
         Game.Find("Mission1").GetComponent<Mission>().NextStep();
-        Hover(game, new Vector3(60, 20, 0));
+        game.Hover(new Vector3(60, 20, 0));
         Assert.DoesNotContain("Wait", game.Run("wait 5", "show"));
         Heli.transform.position = new Vector3(70, 12.15f, 0);
         Assert.DoesNotContain("Wait", game.Run("tap Engine", "wait 3", "show"));

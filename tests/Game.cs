@@ -38,6 +38,25 @@ public sealed class Game : IDisposable
         Engine.Frame(1f / 60);
     }
 
+    // A new game with that level's mission started.
+    public static Game Mission(int level)
+    {
+        var game = new Game();
+        game.Run("tap LevelButton" + level, "tap Start");
+        return game;
+    }
+
+    // Puts the helicopter at a spot, still and level, engine on at the power that hovers.
+    public void Hover(Vector3 position, float heading = 0)
+    {
+        Run("slide RotorPower 0.12");
+        Helicopter.main.engine = true;
+        Helicopter.main.SetPower(0.12f, true);
+        Helicopter.main.transform.position = position;
+        Helicopter.main.transform.rotation = Quaternion.Euler(0, heading, 0);
+        Helicopter.main.rigidbody.velocity = Vector3.zero;
+    }
+
     public string Output { get { return output.ToString(); } }
 
     public string Run(params string[] lines)

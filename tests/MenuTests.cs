@@ -55,8 +55,7 @@ public class MenuTests
     [Fact]
     public void MissionOneShowsTheTutorialStagesSixSecondsEach()
     {
-        using var game = new Game();
-        game.Run("tap LevelButton1", "tap Start");
+        using var game = Game.Mission(1);
         Assert.Contains("Tutorial/Stage1", game.Run("wait 1", "show"));
         Assert.Contains("Tutorial/Stage2", game.Run("wait 6", "show"));
         Assert.Contains("Tutorial/Stage4", game.Run("wait 12", "show"));

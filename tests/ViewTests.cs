@@ -9,8 +9,7 @@ public class ViewTests
     [Fact]
     public void CameraChangeSwitchesAndTheLocksProjectThroughTheCameraInUse()
     {
-        using var game = new Game();
-        game.Run("tap LevelButton1", "tap Start");
+        using var game = Game.Mission(1);
         Assert.Equal(Rig.camB, Rig.GetCurrentCamera());
         game.Run("tap CameraChange");
         Assert.True(Rig.camA.enabled && !Rig.camB.enabled);

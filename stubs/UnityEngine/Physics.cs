@@ -122,15 +122,16 @@ namespace UnityEngine
                 b.force = Vector3.zero;
                 b.transform.position += b.velocity * dt;
             }
+            Dictionary<Collider, Rigidbody> bodyOf = colliders.ToDictionary(c => c, c => c.Body());
             var now = new HashSet<string>();
             var events = new List<Action>();
             foreach (Rigidbody b in bodies)
             {
                 Vector3 before = b.velocity;
-                List<Collider> mine = colliders.Where(c => c.Body() == b).ToList();
-                foreach (var group in colliders.Where(c => c.Body() != b).GroupBy(c => c.Owner()))
+                List<Collider> mine = colliders.Where(c => bodyOf[c] == b).ToList();
+                foreach (var group in colliders.Where(c => bodyOf[c] != b).GroupBy(c => bodyOf[c] ? bodyOf[c].transform : c.transform))
                 {
-                    Rigidbody otherBody = group.First().Body();
+                    Rigidbody otherBody = bodyOf[group.First()];
                     if (otherBody && otherBody.GetHashCode() < b.GetHashCode()) continue;
                     var pairs = mine.SelectMany(m => group.Select(o => new { m, o })).Where(p => Overlap(p.m, p.o, touch)).ToList();
                     if (pairs.Count == 0) continue;
