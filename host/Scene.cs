@@ -204,7 +204,7 @@ static class Scene
         GameObject debugPanel = Root("DebugPanel", typeof(DebugPanel));
         GameObject listener = Root("MoreGamersListener", typeof(MoreGamersListener), typeof(Example));
 
-        // The canvas: its direct children with a CPanel are the pages.
+        // The canvas: the objects with a CPanel below it are the pages.
         canvas.AddComponent<UIServer>();
         GameObject menu = Panel("MainMenu", canvas, true);
         GameObject levels = UI("Levels", menu, 0, 50, 600, 200);
@@ -227,7 +227,7 @@ static class Scene
         Button("Back", pre, -100, -150).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => UIServer.main.ShowPage("MainMenu"));
 
         GameObject hud = Panel("HUD", canvas, true, typeof(ExternalUIElement), typeof(Interstitial), typeof(HUDInput));
-        hud.GetComponent<ExternalUIElement>().elements = new[] { camD };
+        hud.GetComponent<ExternalUIElement>().elements = new[] { camD, heli };
         GameObject dash = UI("Dashboard", hud, 0, 260, 800, 80, typeof(Dashboard));
         var dashboard = dash.GetComponent<Dashboard>();
         dashboard.hspeed = Label("HSPD", dash, -330, 0, "");
@@ -268,7 +268,7 @@ static class Scene
         string[] stages = { "Tap Engine to start the rotor", "Slide RotorPower up to climb", "Drag Wheel to fly", "Follow the marks to the task" };
         for (int i = 0; i < stages.Length; i++) Label("Stage" + (i + 1), tutorial, 0, 150, stages[i]);
 
-        GameObject pause = Panel("Pause", canvas, false, typeof(Animation));
+        GameObject pause = Panel("Pause", hud, false, typeof(Animation));
         pause.GetComponent<CPanel>().show = "show";
         pause.GetComponent<CPanel>().hide = "hide";
         pause.GetComponent<Animation>().Add("show", 0.5f);

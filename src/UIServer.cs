@@ -9,14 +9,13 @@ public class UIServer : MonoBehaviour {
 	private string currentPage = string.Empty;
 
 	/// <summary>
-	/// The panels are the direct children that carry a CPanel, found by name.
+	/// The panels are every CPanel below this one, inactive ones included, found by name.
 	/// </summary>
 	void Awake(){
 		main = this;
 		panels.Clear();
-		foreach(Transform t in transform){
-			CPanel panel = t.GetComponent<CPanel>();
-			if(panel)panels[t.name] = panel;
+		foreach(CPanel panel in GetComponentsInChildren<CPanel>(true)){
+			panels[panel.name] = panel;
 		}
 	}
 
@@ -27,7 +26,7 @@ public class UIServer : MonoBehaviour {
 	public void ShowPage(string name){
 		currentPage = name;
 		foreach(KeyValuePair<string, CPanel> pair in panels){
-			pair.Value.SetActive(pair.Key == name);
+			pair.Value.SetActive(panels.ContainsKey(name) && panels[name].transform.IsChildOf(pair.Value.transform));
 		}
 	}
 

@@ -130,6 +130,48 @@ public class CombatTests
         game.Run("wait 2");
         Assert.Null(Heli.transform.Cast<Transform>().SingleOrDefault(t => t.name == "Debris"));
         Assert.Contains("RetreatMessage: Helicopter destroyed", game.Run("wait 2", "show"));
+        game.Run("tap RetreatOK", "tap Again");
+        Assert.True(Game.Find("Rotor").activeSelf);
+    }
+
+    [Fact]
+    public void AfterAFailureTheNextMissionStartsWithAFreshHelicopter()
+    {
+        using var game = Game.Mission(2);
+        Heli.EmitMissil(null);
+        game.Run("wait 20", "tap RetreatOK");
+        string screen = game.Run("tap Again", "wait 1", "show");
+        Assert.Contains("sound: rotor", screen);
+        Assert.Contains("page: HUD", screen);
+        Assert.Contains("ALT 274 m", screen);
+        Assert.Contains("MISSILE 12", screen);
+        screen = game.Run("wait 20", "tap RetreatOK", "tap Menu", "tap LevelButton1", "tap Start", "wait 5", "show");
+        Assert.Contains("page: HUD", screen);
+        Assert.Contains("GND 0 m", screen);
+    }
+
+    [Fact]
+    public void PauseKeepsTheTaskLockAndTheFlight()
+    {
+        using var game = Game.Mission(3);
+        game.Run("wait 8", "tap PauseButton", "wait 1");
+        string screen = game.Run("tap PauseButton", "show");
+        Assert.True(Heli.engine);
+        Assert.Contains("MissileTargetLock: Destroy the truck", screen);
+        Assert.Contains("[HUD/MissileButton]", screen);
+        Assert.Contains("MISSILE 11", game.Run("tap MissileButton", "wait 0.4", "show"));
+    }
+
+    [Fact]
+    public void AgainRightAfterAWinRunsTheMissionAfresh()
+    {
+        using var game = Game.Mission(3);
+        game.Run("wait 8", "tap MissileButton", "tap MissileButton", "wait 4");
+        string screen = game.Run("tap Again", "wait 0.5", "show");
+        Assert.Contains("page: HUD", screen);
+        Assert.Contains("MissileTargetLock: Destroy the truck", screen);
+        Assert.Equal(2, game.Output.Split("interstitial shown").Length);
+        Assert.Contains("Mission 3 2\t0", System.IO.File.ReadAllText(PlayerPrefs.path));
     }
 
     [Fact]

@@ -104,6 +104,15 @@ public class FlightTests
     }
 
     [Fact]
+    public void LockCloneGrowsToItsTemplateSizeInItsInfoState()
+    {
+        using var game = Game.Mission(1);
+        game.Run("wait 1.5");
+        Assert.Equal(new Vector2(300, 80), ((RectTransform)Lock().transform).sizeDelta);
+        Assert.Equal(new Vector2(60, 60), ((RectTransform)Lock().lockS.transform).sizeDelta);
+    }
+
+    [Fact]
     public void LandingCountsOnlyOnTheGroundInsideTheZone()
     {
         using var game = Game.Mission(1);

@@ -19,18 +19,19 @@ public class PanelTests
     }
 
     [Fact]
-    public void PanelWithoutClipHidesAtOnceAndWithClipAfterIt()
+    public void PauseShowsOverItsHudAndHidesAfterItsClipWhileAPageWithoutClipHidesAtOnce()
     {
         using var game = new Game();
         UIServer.main.ShowPage("Pause");
-        UIServer.main.ShowPage("MainMenu");
-        Assert.True(Game.Find("Pause").activeSelf);
+        Assert.True(Game.Find("Pause").activeInHierarchy);
+        Assert.False(Game.Find("MainMenu").activeSelf);
+        UIServer.main.ShowPage("HUD");
         game.Run("wait 0.3");
         Assert.True(Game.Find("Pause").activeSelf);
         game.Run("wait 0.3");
         Assert.False(Game.Find("Pause").activeSelf);
+        Assert.True(Game.Find("HUD").activeSelf);
         UIServer.main.ShowPage("Retreat");
-        UIServer.main.ShowPage("MainMenu");
-        Assert.False(Game.Find("Retreat").activeSelf);
+        Assert.False(Game.Find("HUD").activeSelf);
     }
 }

@@ -77,11 +77,11 @@ public class ViewTests
     }
 
     [Fact]
-    public void InterstitialLoadsEachTimeTheHudShows()
+    public void InterstitialLoadsWhenTheHudShowsButNotAfterAPause()
     {
         using var game = new Game();
         Assert.Contains("ad: interstitial loaded", game.Run("tap FreeFlight"));
-        Assert.Contains("ad: interstitial loaded", game.Run("tap PauseButton", "tap PauseButton"));
+        Assert.DoesNotContain("ad: interstitial", game.Run("tap PauseButton", "tap PauseButton"));
     }
 
     [Fact]

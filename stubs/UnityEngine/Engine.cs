@@ -32,6 +32,7 @@ namespace UnityEngine
         // Runs one frame of dt real seconds.
         public static void Frame(float dt)
         {
+            Object.ProcessDestroys();
             frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;

@@ -176,6 +176,7 @@ namespace UnityEngine
                 childClone.transform.localScale = child.localScale;
             }
             clone.transform.localScale = transform.localScale;
+            if (transform is RectTransform) ((RectTransform)clone.transform).sizeDelta = ((RectTransform)transform).sizeDelta;
             return clone;
         }
 
@@ -202,12 +203,12 @@ namespace UnityEngine
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         internal T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var result = new List<T>();
-            if (!activeInHierarchy) return result.ToArray();
+            if (!activeInHierarchy && !includeInactive) return result.ToArray();
             result.AddRange(components.OfType<T>());
-            foreach (Transform child in transform.children.ToArray()) result.AddRange(child.gameObject.GetComponentsInChildren<T>());
+            foreach (Transform child in transform.children.ToArray()) result.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             return result.ToArray();
         }
 
@@ -256,6 +257,7 @@ namespace UnityEngine
         internal void TurnOff() { if (live) { live = false; Disable(); } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string message, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(message, options); }
 
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }

@@ -29,6 +29,12 @@ namespace UnityEngine
             }
         }
 
+        public bool IsChildOf(Transform other)
+        {
+            for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true;
+            return false;
+        }
+
         internal void SetParentRaw(Transform value)
         {
             if (parentTransform != null) parentTransform.children.Remove(this);
