@@ -98,6 +98,7 @@ static class Commands
         {
             case "tap":
                 Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+                Send<IInitializePotentialDragHandler>(go, h => h.OnInitializePotentialDrag(data));
                 Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
                 Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -105,8 +106,10 @@ static class Commands
                 break;
             case "press":
                 Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+                Send<IInitializePotentialDragHandler>(go, h => h.OnInitializePotentialDrag(data));
                 break;
             case "release":
+                data.dragging = dragged == go;
                 Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
                 if (dragged == go)
                 {

@@ -10,8 +10,9 @@ public class CPanel : MonoBehaviour {
 	/// Runs the show or hide clip by sampling it by hand.
 	/// </summary>
 	public void SetActive (bool a) {
-		// Asking for the current state does nothing, so a running clip is not restarted.
-		if(gameObject.activeSelf == a) return;
+		// Asking for the current state does nothing, so a running clip is not restarted; a panel
+		// still playing its hide clip can be shown again.
+		if(gameObject.activeSelf == a && !(a && hide != string.Empty && currentClip == hide)) return;
 		currentClip = string.Empty;
 		if(!a){
 			// With no hide clip, the panel is deactivated at once.

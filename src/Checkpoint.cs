@@ -83,7 +83,7 @@ public class Checkpoint : MonoBehaviour {
 		
 		// The distance is checked only periodically, not every frame.
 		if(last_update + update_delay > Time.time)return;
-		last_update = Time.time + update_delay;
+		last_update = Time.time;
 		if(Helicopter.main){
 			distance = 0;
 			// Squared distance minus squared radius is zero or less inside; radius 3 at distance 2

@@ -43,11 +43,12 @@ public class Enviroment : MonoBehaviour {
 	}
 
 	void Update () {
+		bool wasUnderWater = underWater;
 
 		foreach(Camera c in Camera.allCameras){
 			if(c.gameObject.layer == LayerMask.NameToLayer("NGUI"))continue;
 
-			if(Helicopter.main.transform.position.y < waterLevel && !underWater){
+			if(Helicopter.main.transform.position.y < waterLevel && !wasUnderWater){
 				RenderSettings.fogDensity = wFogDensity;
 				RenderSettings.fogColor = wFogColor;
 				c.clearFlags = CameraClearFlags.SolidColor;
@@ -58,7 +59,7 @@ public class Enviroment : MonoBehaviour {
 				underWater = true;
 			}
 
-			if(Helicopter.main.transform.position.y > waterLevel && underWater){
+			if(Helicopter.main.transform.position.y > waterLevel && wasUnderWater){
 				RenderSettings.fogDensity = nFogDensity;
 				RenderSettings.fogColor = nFogColor;
 				c.clearFlags = CameraClearFlags.Skybox;

@@ -176,7 +176,7 @@ public class Helicopter : MonoBehaviour {
 
 			if(rigidbody.velocity.y<0){
 				Vector3 velocity  = rigidbody.velocity;
-				velocity.y *= Mathf.Lerp(1,-0.2f,Mathf.Clamp01(power - minPower)/(maxPower-minPower));
+				velocity.y *= Mathf.Lerp(1,-0.2f,Mathf.Clamp01((power - minPower)/(maxPower-minPower)));
 				rigidbody.velocity = velocity;
 			}
 

@@ -82,7 +82,7 @@ public class LandingZone : MonoBehaviour {
 		}
 
 		if(last_update + update_delay > Time.time)return;
-		last_update = Time.time + update_delay;
+		last_update = Time.time;
 
 		if(Helicopter.main){
 			geoPosition = Helicopter.main.transform.position;

@@ -46,7 +46,7 @@ public class Missions : MonoBehaviour {
             if (taskTime != -1f && taskTime > 0) {
                 taskTime -= Time.deltaTime;
             }
-            if (taskTime < 0) {
+            if (taskTime != -1f && taskTime < 0) {
                 timerTask = false;
             }
 

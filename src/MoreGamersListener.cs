@@ -20,7 +20,6 @@ public class MoreGamersListener : MonoBehaviour
 	
 	void Awake()
 	{
-		main = this;
 		// Only the first instance survives; later copies are destroyed.
 		if(instanceCreated){
 			//Destroy every duplicated instance of this object
@@ -28,6 +27,7 @@ public class MoreGamersListener : MonoBehaviour
 			return;
 		}
 		else{
+			main = this;
 			DontDestroyOnLoad(gameObject);
 			instanceCreated = true;
 		}

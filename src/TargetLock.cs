@@ -64,7 +64,7 @@ public class TargetLock : MonoBehaviour {
 		lockS.color = color;
 	}
 
-	// Here always have target
+	// Only a lock with a target moves; the template has none.
 	void LateUpdate () {
 
 		// Shrinks the lock over offTime seconds, then hides it, which destroys a clone.
@@ -74,6 +74,9 @@ public class TargetLock : MonoBehaviour {
 			if (offTime < 0) {
 				gameObject.SetActive(false);
 			}
+		}
+		if (!target) {
+			return;
 		}
 
 		// Position
@@ -165,6 +168,8 @@ public class TargetLock : MonoBehaviour {
 		// The target is set before activation so that OnEnable sees it.
 		copyTargetLock.target = t;
 		copyTargetLock.gameObject.SetActive(true);
+		// An OnEnable without a target hid the label: the template's, or the clone's own in Instantiate.
+		copyTargetLock.label.gameObject.SetActive(true);
 		return copyTargetLock;
 	}
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 [RequireComponent(typeof(RectTransform))]
-public class VirtualStick : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDragHandler, IInitializePotentialDragHandler {
+public class VirtualStick : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDragHandler, IInitializePotentialDragHandler, IPointerUpHandler {
 
 	public static VirtualStick main;
 
@@ -61,7 +61,7 @@ public class VirtualStick : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDr
 	Vector2 zero = Vector2.zero;
 	public StickData GetStickData() {
 		if (gameObject.activeSelf) {
-			data.asix = localCursor.normalized * Mathf.Max(localCursor.magnitude - deadZone, 0f) / (1f - deadZone) / radius;
+			data.asix = localCursor.normalized * Mathf.Max(localCursor.magnitude / radius - deadZone, 0f) / (1f - deadZone);
 			data.isPressed = draged;
 		} else {
 			data.asix = zero;
@@ -110,7 +110,7 @@ public class VirtualStick : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDr
 		ThumbUpdate();
 
 		// Считываем с гемпдада только на ПК
-		if (Application.platform == RuntimePlatform.OSXEditor && hwAsixX != string.Empty && hwAsixY != string.Empty) {
+		if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer && hwAsixX != string.Empty && hwAsixY != string.Empty) {
 			StartCoroutine("ReadAsixFromGamepad");
 		}
 	}
@@ -139,6 +139,13 @@ public class VirtualStick : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDr
 		OnBeginDrag(eventData);
 	}
 
+	// A tap that never became a drag gets no end-drag event.
+	public void OnPointerUp(PointerEventData eventData) {
+		if (!eventData.dragging) {
+			OnEndDrag(eventData);
+		}
+	}
+
 	void ThumbUpdate() {
 		// Keeps the thumb within the radius; a zero cursor stays zero.
 		localCursor = localCursor.normalized * Mathf.Min(localCursor.magnitude, radius);
@@ -152,8 +159,8 @@ public class VirtualStick : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDr
 	}
 
 	IEnumerator Stabilization () {
-		// Stops easing once either axis is within 0.1, then snaps to centre.
-		while (Mathf.Abs(localCursor.x) > 0.1f && Mathf.Abs(localCursor.y) > 0.1f) {
+		// Eases until both axes are within 0.1, then snaps to centre.
+		while (Mathf.Abs(localCursor.x) > 0.1f || Mathf.Abs(localCursor.y) > 0.1f) {
 			if (draged) {
 				yield break;
 			}

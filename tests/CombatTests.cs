@@ -171,7 +171,7 @@ public class CombatTests
         Assert.Contains("page: HUD", screen);
         Assert.Contains("MissileTargetLock: Destroy the truck", screen);
         Assert.Equal(2, game.Output.Split("interstitial shown").Length);
-        Assert.Contains("Mission 3 2\t0", System.IO.File.ReadAllText(PlayerPrefs.path));
+        Assert.Contains("Mission 3 2\t1", System.IO.File.ReadAllText(PlayerPrefs.path));
     }
 
     [Fact]

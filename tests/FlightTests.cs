@@ -21,6 +21,10 @@ public class FlightTests
         float top = Heli.transform.position.y;
         game.Run("wait 5");
         Assert.True(Heli.transform.position.y < top, "sank from " + top);
+        game.Hover(new Vector3(0, 50, 0));
+        Heli.rigidbody.velocity = new Vector3(0, -5, 0);
+        game.Run("wait 0.1");
+        Assert.True(Heli.rigidbody.velocity.y > -3, "descent damped");
     }
 
     [Fact]
@@ -33,11 +37,14 @@ public class FlightTests
         Assert.Equal(heading, Heli.transform.eulerAngles.y, 0);
         Vector3 start = Heli.transform.position;
         game.Run("drag Wheel 0 80", "wait 2");
+        Assert.Equal(0.75f, VirtualStick.main["Wheel"].y, 3);
         Assert.True(Heli.transform.eulerAngles.z > 300, "tilted forward");
         Vector3 moved = Heli.transform.position - start;
         Assert.True(Vector3.Angle(moved, Quaternion.Euler(0, heading, 0) * Vector3.right) < 30, "moved forward " + moved);
         game.Run("release Wheel", "wait 5");
         Assert.InRange(Mathf.DeltaAngle(Heli.transform.eulerAngles.z, 0), -5, 5);
+        game.Run("tap Wheel");
+        Assert.False(VirtualStick.main["Wheel"].isPressed);
     }
 
     [Fact]

@@ -28,6 +28,12 @@ public class PanelTests
         UIServer.main.ShowPage("HUD");
         game.Run("wait 0.3");
         Assert.True(Game.Find("Pause").activeSelf);
+        UIServer.main.ShowPage("Pause");
+        game.Run("wait 0.6");
+        Assert.True(Game.Find("Pause").activeSelf);
+        UIServer.main.ShowPage("HUD");
+        game.Run("wait 0.3");
+        Assert.True(Game.Find("Pause").activeSelf);
         game.Run("wait 0.3");
         Assert.False(Game.Find("Pause").activeSelf);
         Assert.True(Game.Find("HUD").activeSelf);

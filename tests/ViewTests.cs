@@ -47,6 +47,7 @@ public class ViewTests
         Assert.Equal(water.wFogDensity, RenderSettings.fogDensity);
         Assert.Equal(water.wFogColor, RenderSettings.fogColor);
         Assert.Equal(CameraClearFlags.SolidColor, Rig.camA.clearFlags);
+        Assert.Equal(CameraClearFlags.SolidColor, Rig.camD.clearFlags);
         Assert.Equal(water.wBackgroundColor, Rig.camA.backgroundColor);
         Assert.Equal(5, Helicopter.main.rigidbody.drag);
         Assert.Equal(0.5f, Helicopter.main.rigidbody.angularDrag);
@@ -56,6 +57,7 @@ public class ViewTests
         game.Run("wait 0.1");
         Assert.Equal(water.nFogDensity, RenderSettings.fogDensity);
         Assert.Equal(CameraClearFlags.Skybox, Rig.camA.clearFlags);
+        Assert.Equal(CameraClearFlags.Skybox, Rig.camD.clearFlags);
         Assert.Equal(0.5f, Helicopter.main.rigidbody.drag);
         Assert.Equal(water.sunLight, water.sun.color);
         Assert.True(water.GetAirDensity(350) < water.GetAirDensity(50));
@@ -65,6 +67,9 @@ public class ViewTests
     public void BannerShowsOnMainMenuOnlyAndItsTapOpensTheAddress()
     {
         using var game = new Game();
+        MoreGamersListener first = MoreGamersListener.main;
+        new GameObject("Listener", typeof(MoreGamersListener));
+        Assert.Same(first, MoreGamersListener.main);
         string screen = game.Run("show");
         Assert.Contains("gui: texture 320x50 (200, 0, 400, 90)", screen);
         Assert.Equal("open: " + MoreGamers.Instance.clickURL + "\n", game.Run("tap 300 50"));

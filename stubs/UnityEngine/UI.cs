@@ -45,6 +45,7 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position;
         public Camera pressEventCamera;
+        public bool dragging;
     }
 
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
