@@ -111,7 +111,7 @@ static class Commands
             case "release":
                 data.dragging = dragged == go;
                 Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
-                if (dragged == go)
+                if (data.dragging)
                 {
                     dragged = null;
                     Send<IEndDragHandler>(go, h => h.OnEndDrag(data));
