@@ -28,7 +28,7 @@ public class Rotor : MonoBehaviour {
         offset = 0;
         for (int i = 0; i < speedStates.Length; i++) {
             if (speed > speedStates[i]) {
-                offset += 1f / (float)speedStates.Length;
+                offset += 1f / speedStates.Length;
             } else {
                 break;
             }

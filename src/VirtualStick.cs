@@ -193,7 +193,7 @@ public class VirtualStick : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDr
 				mMagnitude = mAsix.magnitude;
 				mAsix3D.x = mAsix.x;
 				mAsix3D.y = mAsix.y;
-				mNormalized = mAsix.normalized;;
+				mNormalized = mAsix.normalized;
 			}
 		}
 
