@@ -3,7 +3,6 @@ using UnityEngine;
 public class HUDInput : MonoBehaviour {
 
 	public static HUDInput main;
-	float f;
 
 	void Awake(){
 		main = this;
