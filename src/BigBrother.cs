@@ -24,13 +24,13 @@ public class BigBrother : MonoBehaviour {
 		delay	+= Time.deltaTime;
 		if(delay < 2)return;
 		delay	= 0;
-		bool bb	= false;
-		if(Helicopter.main.transform.position.x < xMin)bb = true;
-		if(Helicopter.main.transform.position.x > xMax)bb = true;
-		if(Helicopter.main.transform.position.z < zMin)bb = true;
-		if(Helicopter.main.transform.position.z > zMax)bb = true;
-		warning.SetActive(bb);
-		if(bb){
+		bool outside	= false;
+		if(Helicopter.main.transform.position.x < xMin)outside = true;
+		if(Helicopter.main.transform.position.x > xMax)outside = true;
+		if(Helicopter.main.transform.position.z < zMin)outside = true;
+		if(Helicopter.main.transform.position.z > zMax)outside = true;
+		warning.SetActive(outside);
+		if(outside){
 			count++;
 		}else{
 			count = 0;

@@ -13,7 +13,7 @@ public class Dashboard : MonoBehaviour {
 	public Text timer;
 	public Slider slider;
 	float lastTime = 0;
-	float zValue;
+	float value;
 
 	void Awake(){
 		main = this;
@@ -24,21 +24,21 @@ public class Dashboard : MonoBehaviour {
 		if(lastTime + 0.3f > Time.time)return;
 		lastTime = Time.time;
 
-		zValue = Helicopter.main.GetHightSpeed();
-		hspeed.text = "HSPD\n" + zValue + "\nkmph";
-		hspeed.color = (zValue == Mathf.Clamp(zValue,-50,300))?Color.white:Color.red;
+		value = Helicopter.main.GetHightSpeed();
+		hspeed.text = "HSPD\n" + value + "\nkmph";
+		hspeed.color = (value == Mathf.Clamp(value,-50,300))?Color.white:Color.red;
 
 		speed.text = "SPD\n" + Helicopter.main.GetSpeed() + "\nkmph";
 
-		zValue = Helicopter.main.GetAlt();
-		alt.text = "ALT\n" + zValue + "\nm";
-		alt.color = (zValue == Mathf.Clamp(zValue,5,10000))?Color.white:Color.red;
+		value = Helicopter.main.GetAlt();
+		alt.text = "ALT\n" + value + "\nm";
+		alt.color = (value == Mathf.Clamp(value,5,10000))?Color.white:Color.red;
 
 		mmts.text = "MMTS\n" + Helicopter.main.GetMomentums() + "\nrpm";
 
-		zValue = Helicopter.main.GetMissiles();
+		value = Helicopter.main.GetMissiles();
 		
-		missiles.text = "MISSILE\n" + zValue + "\n";
+		missiles.text = "MISSILE\n" + value + "\n";
 
 		if(Missions.main.IsItFreeMode()){
 			timer.text =  "TIMER\n-\n";

@@ -102,10 +102,10 @@ public class Helicopter : MonoBehaviour {
 		if(missiles <= 0)return;
 		missiles--;
 		Transform ts = Instantiate(missil,missilSpawner.position,missilSpawner.rotation) as Transform;
-		Missile main = ts.GetComponent<Missile>();
+		Missile missile = ts.GetComponent<Missile>();
 		ts.localScale = Vector3.one * 0.036f;
-		main.target = t;
-		main.lifeTime = 6;
+		missile.target = t;
+		missile.lifeTime = 6;
 		ts.rigidbody.velocity = rigidbody.velocity;
 	}
 
