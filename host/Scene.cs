@@ -249,7 +249,8 @@ static class Scene
         wheel.GetComponent<VirtualStick>().thumb = UI("Thumb", wheel, 0, 0, 60, 60, typeof(Image)).transform;
         Button("MissileButton", hud, 250, -150, typeof(FireButton));
         Button("CameraChange", hud, 350, 200, typeof(CameraChange));
-        Label("Warning", hud, 0, 100, "Out of the area! Return now").gameObject.SetActive(false);
+        guard.warning = Label("Warning", hud, 0, 100, "Out of the area! Return now").gameObject;
+        guard.warning.SetActive(false);
         GameObject lockObject = UI("TargetLock", hud, 0, 0, 300, 80, typeof(Text), typeof(TargetLock));
         var targetLock = lockObject.GetComponent<TargetLock>();
         targetLock.label = lockObject.GetComponent<Text>();
@@ -262,7 +263,6 @@ static class Scene
         missileLock.green = new Color(0, 1, 0, 1);
         missileLock.red = new Color(1, 0, 0, 1);
         missileLock.infoPosition = 0.3f;
-        guard.warning = hud.transform.Cast<Transform>().First(t => t.name == "Warning").gameObject;
 
         GameObject tutorial = Panel("Tutorial", canvas, false, typeof(Tutorial));
         string[] stages = { "Tap Engine to start the rotor", "Slide RotorPower up to climb", "Drag Wheel to fly", "Follow the marks to the task" };
