@@ -15,9 +15,7 @@ static class Commands
 
     static IEnumerable<GameObject> All(GameObject go)
     {
-        yield return go;
-        foreach (Transform child in go.transform)
-            foreach (GameObject inner in All(child.gameObject)) yield return inner;
+        return go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject);
     }
 
     internal static GameObject Find(string name, bool inactive = false)
