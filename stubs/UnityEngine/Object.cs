@@ -173,7 +173,6 @@ namespace UnityEngine
                 childClone.transform.SetParentRaw(clone.transform);
                 childClone.transform.localPosition = child.localPosition;
                 childClone.transform.localRotation = child.localRotation;
-                childClone.transform.localScale = child.localScale;
             }
             clone.transform.localScale = transform.localScale;
             if (transform is RectTransform) ((RectTransform)clone.transform).sizeDelta = ((RectTransform)transform).sizeDelta;
