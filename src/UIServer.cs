@@ -13,7 +13,6 @@ public class UIServer : MonoBehaviour {
 	/// </summary>
 	void Awake(){
 		main = this;
-		panels.Clear();
 		foreach(CPanel panel in GetComponentsInChildren<CPanel>(true)){
 			panels[panel.name] = panel;
 		}
@@ -25,8 +24,10 @@ public class UIServer : MonoBehaviour {
 
 	public void ShowPage(string name){
 		currentPage = name;
+		CPanel page;
+		panels.TryGetValue(name, out page);
 		foreach(KeyValuePair<string, CPanel> pair in panels){
-			pair.Value.SetActive(panels.ContainsKey(name) && panels[name].transform.IsChildOf(pair.Value.transform));
+			pair.Value.SetActive(page && page.transform.IsChildOf(pair.Value.transform));
 		}
 	}
 
